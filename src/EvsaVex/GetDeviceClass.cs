@@ -99,8 +99,8 @@ namespace EvsaVex
                     {
                         try
                         {
-                            getdevice(ref time, curindex);
                             GetDeviceRequest = false;
+                            getdevice(ref time, curindex);
                         }
                         catch { }
                     }

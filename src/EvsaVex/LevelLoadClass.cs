@@ -82,7 +82,7 @@ namespace EvsaVex
             {
                 if (file != null)
                 {
-                    using (Stream stream = File.OpenRead(Path.Combine(Parent.Parent.Content.RootDirectory, file)))
+                    using (Stream stream = TitleContainer.OpenStream(Path.Combine(Parent.Parent.Content.RootDirectory, file)))
 
                     {
                         XmlSerializer ser = new XmlSerializer(typeof(Datuma));

@@ -283,7 +283,7 @@ namespace EvsaVex
                 // Player data and the storage device are only created here. Code that reads save
                 // data before the splash screen is passed has neither object.
                 Parent.Hander_Player_Saving_And_Loading = new PlayerData(Parent);
-                Parent.Hander_Storage_Device = new GetDeviceClass(Parent.Parent.Content, null, Parent);
+                Parent.Hander_Storage_Device = new GetDeviceClass(Parent.Parent.Content, "imgs\\gui\\deviceflag", Parent);
                 Parent.Hander_Storage_Device.getdevice(ref Parent.GloableTime, Parent.CurrentPad);
                 Parent.LoadPlayerData = true;
                 CurrentMenu = "mainmenu";

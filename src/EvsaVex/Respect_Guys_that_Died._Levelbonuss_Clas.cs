@@ -9,7 +9,7 @@ namespace EvsaVex
     /// </summary>
     public class bonusClass
     {
-        private Vector2 Pos;
+        public Vector2 Pos;
         private byte Id;
         private GameEngineClass Parent;
         public bool Alive = true;

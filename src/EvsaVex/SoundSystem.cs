@@ -70,8 +70,8 @@ namespace EvsaVex
             lasttracks = new byte[4];
 
           engine = new AudioEngine(@"Content\Audio\AudioEngin.xgs");
-          soundBank = new SoundBank(engine, @"Content\audio\Sound Bank.xsb");
-          waveBank = new WaveBank(engine, @"Content\audio\Wave Bank.xwb");
+          soundBank = new SoundBank(engine, @"Content\Audio\Sound Bank.xsb");
+          waveBank = new WaveBank(engine, @"Content\Audio\Wave Bank.xwb");
      
          tracklist[1] = "Future Cha Cha";
          tracklist[0] = "Chee Zee Beach";
@@ -338,7 +338,7 @@ namespace EvsaVex
             public EffectsSystemClass(ContentManager Content, GameEngineClass theparent)
             {
                 parent = theparent;
-                MenuForward = Content.Load<SoundEffect>(@"audio\effects\ui\ScrollE");
+                MenuForward = Content.Load<SoundEffect>(@"Audio\Effects\ui\ScrollE");
                 Ui_Move = Content.Load<SoundEffect>(@"Audio\Effects\ui\UI_Misc17");
                 Ui_Error = Content.Load<SoundEffect>(@"Audio\Effects\ui\UIerror4");
                 Bubble = Content.Load<SoundEffect>(@"Audio\Effects\ui\bubble");
