@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using EvsaVex;
@@ -27,6 +28,9 @@ namespace EvsaVex.Tests
         {
             Device = device ?? Directory.CreateTempSubdirectory("device").FullName;
             Environment.SetEnvironmentVariable("STORAGE_DEVICE_PATH", Device);
+            // Nobody is signed in when a game starts.
+            Gamer.SignedInGamers.Gamers[0] = null;
+            Guide.IsVisible = false;
             Game.RunOneFrame();
         }
 
@@ -49,6 +53,8 @@ namespace EvsaVex.Tests
         {
             for (int i = 0; i < count; i++)
             {
+                // One update of 16.7 ms a frame, however long the last frame took.
+                Game.ResetElapsedTime();
                 Game.RunOneFrame();
             }
         }
@@ -81,7 +87,7 @@ namespace EvsaVex.Tests
         /// <summary>
         /// Chooses a main menu item and waits until the items that replace it are in.
         /// </summary>
-        public void Choose(string item)
+        public void Choose(string item, int frames = 70)
         {
             MenuHanderClass buttons = Engine.Menu.Buttons;
             while (buttons.TextAni[buttons.Current_Option]._Text != item)
@@ -89,7 +95,7 @@ namespace EvsaVex.Tests
                 Press(Keys.Down);
             }
             Press(Keys.Enter);
-            Frames(70);
+            Frames(frames);
         }
 
         public string[] Items

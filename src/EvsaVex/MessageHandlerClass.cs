@@ -18,8 +18,8 @@ namespace EvsaVex
 
         GameEngineClass Parent;
         Texture2D Box;
-        string Title;
-        string[] Lines;
+        public string Title;
+        public string[] Lines;
         float TimeLeft = 0;
 
         public MessageHandlerClass(GameEngineClass theparent)
