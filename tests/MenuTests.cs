@@ -13,6 +13,8 @@ namespace EvsaVex.Tests
             using (Session session = new Session())
             {
                 Assert.Empty(session.Items);
+                Assert.Equal(1280, session.Game.GraphicsDevice.Viewport.Width);
+                Assert.Equal(720, session.Game.GraphicsDevice.Viewport.Height);
                 session.Start();
                 Assert.Equal(new[] { "Play", "Gallery", "Purchase", "Credits", "Exit" }, session.Items);
                 Assert.Equal(2, session.Engine.Hander_Storage_Device.GotDevice);

@@ -47,6 +47,34 @@ namespace EvsaVex.Tests
                 session.Hold(Keys.Down, 70);
                 Assert.True(engine._Tiles[0, 3]._Collected);
                 Assert.Equal(100f / 12, engine.Hander_Level_Saving_And_Loading.PercentCompleate, 3);
+
+                session.Press(Keys.Y);
+                Assert.False(engine.GameMode);
+                Assert.Equal("Play", session.Items[0]);
+                Assert.Equal(0, engine.Hander_Sound.currenttrack);
+            }
+        }
+
+        [Fact]
+        public void WorldFiveOpensAndTheHiddenOverlayShowsOnceEightWorldsAreCompleted()
+        {
+            using (Session session = new Session())
+            {
+                GameEngineClass engine = session.Engine;
+                session.Start();
+                session.Choose("Play");
+                for (int world = 0; world < 7; world++)
+                {
+                    engine.Menu.WorldsCompleted[world] = true;
+                }
+                Assert.Equal(Session.Colour(engine.Menu.LevelSelectScreen), session.Pixel(10, 10));
+                session.Choose("World 5", 1);
+                Assert.False(engine.GameMode);
+
+                engine.Menu.WorldsCompleted[7] = true;
+                Assert.NotEqual(Session.Colour(engine.Menu.LevelSelectScreen), session.Pixel(10, 10));
+                session.Press(Keys.Enter);
+                Assert.True(engine.GameMode);
             }
         }
 

@@ -237,10 +237,11 @@ namespace EvsaVex
 
         void UpdateLevel(float dt)
         {
-            // Y leaves for the main menu.
+            // Y leaves for the main menu, with the menu music.
             Menu.UpdateLevelSelect();
             if (!GameMode)
             {
+                EndLevel();
                 return;
             }
 
@@ -301,7 +302,7 @@ namespace EvsaVex
         }
 
         /// <summary>
-        /// Back to level select, with the menu music.
+        /// Ends play, with the menu music.
         /// </summary>
         void EndLevel()
         {
@@ -312,6 +313,11 @@ namespace EvsaVex
         void UpdateLevelEditor()
         {
             Menu.UpdateLevelSelect();
+            if (!GameMode)
+            {
+                EndLevel();
+                return;
+            }
 
             if (Pressed(Keys.Left))
             {
