@@ -201,13 +201,22 @@ namespace EvsaVex
                     EndLevel();
                 }
             }
-            else if (LevelEditorMode)
-            {
-                UpdateLevelEditor();
-            }
             else
             {
-                UpdateLevel(dt);
+                // Y leaves for the main menu, with the menu music.
+                Menu.UpdateLevelSelect();
+                if (!GameMode)
+                {
+                    EndLevel();
+                }
+                else if (LevelEditorMode)
+                {
+                    UpdateLevelEditor();
+                }
+                else
+                {
+                    UpdateLevel(dt);
+                }
             }
         }
 
@@ -237,14 +246,6 @@ namespace EvsaVex
 
         void UpdateLevel(float dt)
         {
-            // Y leaves for the main menu, with the menu music.
-            Menu.UpdateLevelSelect();
-            if (!GameMode)
-            {
-                EndLevel();
-                return;
-            }
-
             PlayerOne.Update(dt);
             for (int look = 0; look < EnemyPointer; look++)
             {
@@ -312,13 +313,6 @@ namespace EvsaVex
 
         void UpdateLevelEditor()
         {
-            Menu.UpdateLevelSelect();
-            if (!GameMode)
-            {
-                EndLevel();
-                return;
-            }
-
             if (Pressed(Keys.Left))
             {
                 EditorCursor.X = Math.Max(EditorCursor.X - 1, 0);
