@@ -40,6 +40,12 @@ namespace EvsaVex.Tests
                 Assert.Null(engine.Enemys[0]);
                 Assert.Equal(2, engine.Enemys[2]._Id);
                 Assert.Equal(new Vector2(25, 25), engine.Level_Editor_Enemys_StartLoc[2]);
+
+                // A save that cannot be written is not said to be saved.
+                File.Delete(Path.Combine(session.Device, "Levels", "level1.lvl"));
+                Directory.CreateDirectory(Path.Combine(session.Device, "Levels", "level1.lvl"));
+                session.Press(Keys.Enter, Keys.S);
+                Assert.Equal(new[] { "Could not save level1.lvl to the device" }, engine.Handler_Message.Lines);
             }
         }
     }

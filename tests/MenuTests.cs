@@ -1,4 +1,5 @@
 using System.IO;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -29,6 +30,11 @@ namespace EvsaVex.Tests
                 session.Start();
                 Assert.True(session.Engine.Menu.WorldsCompleted[2]);
                 Assert.False(session.Engine.Menu.WorldsCompleted[1]);
+
+                // A corrupt save is passed over.
+                File.WriteAllText(session.SaveFile, "<PlayerDatuma>");
+                session.Engine.Hander_Player_Saving_And_Loading.LoadLevel(GameEngineClass.PlayerSaveFile, session.Engine.Hander_Storage_Device.MainDevice);
+                Assert.True(session.Engine.Menu.WorldsCompleted[2]);
             }
         }
 
@@ -65,6 +71,12 @@ namespace EvsaVex.Tests
 
                 session.Press(Keys.B, Keys.Down);
                 Assert.Equal(option + 1, session.Engine.Menu.Buttons.Current_Option);
+
+                // The pad's A closes them, and the same press does not open them again.
+                session.Press(Keys.Up, Keys.Enter);
+                session.Engine.Pad1 = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.A);
+                session.Engine.Menu.Update(16);
+                Assert.Equal(Session.Colour(session.Engine.Menu.MenuSelectScreen), session.Pixel(10, 10));
             }
         }
 
@@ -83,8 +95,11 @@ namespace EvsaVex.Tests
                 Assert.NotEqual(Session.Colour(session.Engine.Pics[0]), session.Pixel(640, 360));
                 session.Press(Keys.B, Keys.Down, Keys.Enter);
                 Assert.Equal(Session.Colour(session.Engine.Pics[1]), session.Pixel(640, 360));
+                session.Engine.Pad1 = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.A);
+                session.Engine.Menu.Update(16);
+                Assert.NotEqual(Session.Colour(session.Engine.Pics[1]), session.Pixel(640, 360));
 
-                session.Press(Keys.B, Keys.Y);
+                session.Press(Keys.Y);
                 Assert.Equal(new[] { "Play", "Gallery", "Purchase", "Credits", "Exit" }, session.Items);
                 session.Frames(1);
                 Assert.Equal(0, session.Engine.Hander_Sound.currenttrack);

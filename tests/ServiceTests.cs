@@ -148,6 +148,16 @@ namespace EvsaVex.Tests
                 session.Frames(150);
                 Assert.NotSame(first, sound.Tracks[1]);
                 Assert.True(sound.Tracks[1].IsPlaying);
+
+                // The editor's mode goes round the three tracks; the second game mode plays one of them.
+                sound.setmode("gallery");
+                session.Frames(1);
+                sound.setmode("leveleditor");
+                session.Frames(1);
+                Assert.Equal(0, sound.currenttrack);
+                sound.setmode("game2");
+                session.Frames(1);
+                Assert.True(sound.Tracks[sound.currenttrack].IsPlaying);
             }
         }
     }

@@ -297,7 +297,10 @@ namespace EvsaVex
             {
                 Menu.WorldsCompleted[Menu.CurrentWorld] = true;
                 Menu.Worlds[Menu.CurrentWorld] = 1;
-                Hander_Player_Saving_And_Loading.SaveLevel(PlayerSaveFile, Hander_Storage_Device.MainDevice);
+                if (!Hander_Player_Saving_And_Loading.SaveLevel(PlayerSaveFile, Hander_Storage_Device.MainDevice))
+                {
+                    Handler_Message.NewMsg("Error", "Your progress could not be saved");
+                }
             }
             EndLevel();
         }
@@ -352,8 +355,7 @@ namespace EvsaVex
             {
                 // Numbered as MenuClass numbers the level files.
                 string file = "level" + (Menu.CurrentWorld * 6 + Menu.Worlds[Menu.CurrentWorld]) + ".lvl";
-                Hander_Level_Saving_And_Loading.SaveLevel(file, Hander_Storage_Device.MainDevice);
-                Handler_Message.NewMsg("Level Editor", "Saved " + file + " to the device");
+                Handler_Message.NewMsg("Level Editor", (Hander_Level_Saving_And_Loading.SaveLevel(file, Hander_Storage_Device.MainDevice) ? "Saved " : "Could not save ") + file + " to the device");
             }
         }
 

@@ -130,9 +130,9 @@ namespace EvsaVex
 
         /// <summary>
         /// Writes to the "Levels" container on the given device, overwriting any existing file.
-        /// Errors are swallowed. The finally block always releases the container.
+        /// Returns false when that fails. The finally block always releases the container.
         /// </summary>
-        public void SaveLevel(string file, StorageDevice device)
+        public bool SaveLevel(string file, StorageDevice device)
         {
             StorageContainer container = null;
             try
@@ -151,9 +151,11 @@ namespace EvsaVex
                     XmlSerializer ser = new XmlSerializer(typeof(Datuma));
                     ser.Serialize(stream, Level);
                 }
+                return true;
             }
             catch
             {
+                return false;
             }
             finally
             {

@@ -92,6 +92,9 @@ namespace EvsaVex
                     (Parent.Pad1.Buttons.Start == ButtonState.Pressed && Parent.LastPad1.Buttons.Start == ButtonState.Released))
 			    {
 					   ShowingCredits = false;
+					   // Stops the same A press from reaching the buttons in this frame and opening
+					   // the credits again.
+					   Parent.LastPad1 = Parent.Pad1;
 			    }
                 
             }
@@ -526,6 +529,8 @@ namespace EvsaVex
                     (Parent.Pad1.Buttons.Start == ButtonState.Pressed && Parent.LastPad1.Buttons.Start == ButtonState.Released))
                 {
                     showingGalleryPic = false;
+                    // Stops the same A press from reaching the buttons and reopening the picture.
+                    Parent.LastPad1 = Parent.Pad1;
                 }
 
             }

@@ -79,6 +79,11 @@ namespace EvsaVex
                             Parent.Menu.WorldsCompleted[i] = Level.CompleatedLevels[i] ;
                         }
                     }                   
+                    catch (Exception)
+                    {
+                        // A corrupt save leaves the worlds as they are; the container is still
+                        // released below.
+                    }
                     finally
                     {
                         //Close the file and Container once we're done.
@@ -106,9 +111,10 @@ namespace EvsaVex
         }
 
         /// <summary>
-        /// Writes the current completed worlds to the file, replacing any previous save.
+        /// Writes the current completed worlds to the file, replacing any previous save. Returns
+        /// false when that fails.
         /// </summary>
-        public void SaveLevel(string file, StorageDevice device)
+        public bool SaveLevel(string file, StorageDevice device)
         {
             // Open a storage container.
             StorageContainer container = null;
@@ -133,9 +139,11 @@ namespace EvsaVex
                         XmlSerializer serializer = new XmlSerializer(typeof(PlayerDatuma));
 
                         serializer.Serialize(stream, Level);
+                        return true;
                     }
                     catch (Exception)
                     {
+                        return false;
                     }
                     finally
                     {
@@ -146,6 +154,7 @@ namespace EvsaVex
                 }
                 catch (Exception)
                 {
+                    return false;
                 }
             }
             finally

@@ -68,7 +68,7 @@ namespace EvsaVex
                 // For example, amount 0.8 with RumbleLevel 5 gives 0.4.
                 Rumble_Large_Amount = (amount * ((float)RumbleLevel / 10));
                 Rumble_Large_Time = time;
-                GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
+                GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
             Rubmle_Large_Overidable = true;
         }
@@ -83,7 +83,7 @@ namespace EvsaVex
             {
                 Rumble_Large_Amount = (amount * ((float)RumbleLevel / 10));
                 Rumble_Large_Time = time;
-                GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
+                GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
             Rubmle_Large_Overidable = Overridabe;
 
@@ -101,7 +101,7 @@ namespace EvsaVex
             {
                 Rumble_Small_Amount = (amount * ((float)RumbleLevel / 10));
                 Rumble_Small_Time = time;
-                GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
+                GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
             Rubmle_Small_Overidable = true;
 
@@ -113,7 +113,7 @@ namespace EvsaVex
             {
                 Rumble_Small_Amount = (amount * ((float)RumbleLevel / 10));
                 Rumble_Small_Time = time;
-                GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
+                GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
             Rubmle_Small_Overidable = Overridabe;
         }
@@ -260,13 +260,13 @@ namespace EvsaVex
                 if (Rumble_Large_Time < 0)
                 {
                     Rumble_Large_Amount = 0;
-                    GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
+                    GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
                     Rubmle_Large_Overidable = true;
                 }
                 if (Rumble_Small_Time < 0)
                 {
                     Rumble_Small_Amount = 0;
-                    GamePad.SetVibration(Controler, Rumble_Small_Amount, Rumble_Large_Amount);
+                    GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
                     Rubmle_Small_Overidable = true;
                 }
             }    

@@ -201,13 +201,13 @@ namespace EvsaVex
                     }
                     if (Mode == "game2")
                     {
-                        if (lasttracks[2] == 4)
+                        if (lasttracks[2] == 1)
                         {
-                            currenttrack = 5;
+                            currenttrack = 2;
                         }
                         else
                         {
-                            currenttrack = 4;
+                            currenttrack = 1;
                         }
                         lasttracks[2] = currenttrack;
 
@@ -215,7 +215,7 @@ namespace EvsaVex
                     if (Mode == "leveleditor")
                     {
                         currenttrack++;
-                        if (currenttrack > 6)
+                        if (currenttrack >= NumberOfTracks)
                         {
                             currenttrack = 0;
                         }
@@ -274,13 +274,13 @@ namespace EvsaVex
                         }
                         if (Mode == "game2")
                         {
-                            if (currenttrack == 4)
+                            if (currenttrack == 1)
                             {
-                                currenttrack = 5;
+                                currenttrack = 2;
                             }
                             else
                             {
-                                currenttrack = 4;
+                                currenttrack = 1;
                             }
                             lasttracks[2] = currenttrack;
 
