@@ -261,7 +261,7 @@ namespace BelreRo
             }
             
              // Position is scaled as well as size, and the origin is the middle of one frame.
-             spritebatch.Draw(sprite, new Rectangle(Convert.ToInt32(pos.X *Scale.X), Convert.ToInt32(pos.Y * Scale.Y), Convert.ToInt32(width * Scale.X), Convert.ToInt32(sprite.Height * Scale.Y)), new Rectangle(curframe * width, 0, width, sprite.Height), col, rotation, new Vector2((float)(sprite.Width /(2 * numberofframes)), (float)(sprite.Height / 2)), se, 0);
+             spritebatch.Draw(sprite, new Rectangle(Convert.ToInt32(pos.X *Scale.X), Convert.ToInt32(pos.Y * Scale.Y), Convert.ToInt32(width * Scale.X), Convert.ToInt32(sprite.Height * Scale.Y)), new Rectangle(curframe * width, 0, width, sprite.Height), col, rotation, new Vector2(sprite.Width /(2 * numberofframes), sprite.Height / 2), se, 0);
                 
         }
                 
@@ -286,7 +286,7 @@ namespace BelreRo
             }
 
               // Same as the overload above with a single uniform scale.
-              spritebatch.Draw(sprite, new Rectangle(Convert.ToInt32(pos.X * Scale), Convert.ToInt32(pos.Y * Scale), Convert.ToInt32(FrameWidth * Scale), Convert.ToInt32(sprite.Height * Scale)), new Rectangle(curframe * width, 0, width, sprite.Height), col, rotation, new Vector2((float)(sprite.Width / (2 * numberofframes)), (float)(sprite.Height / 2)), se, 0);
+              spritebatch.Draw(sprite, new Rectangle(Convert.ToInt32(pos.X * Scale), Convert.ToInt32(pos.Y * Scale), Convert.ToInt32(FrameWidth * Scale), Convert.ToInt32(sprite.Height * Scale)), new Rectangle(curframe * width, 0, width, sprite.Height), col, rotation, new Vector2(sprite.Width / (2 * numberofframes), sprite.Height / 2), se, 0);
           
         }  
 

@@ -106,7 +106,7 @@ namespace EvsaVex
 								// An enemy id of 0 is replaced with 3 before the enemy is created.
 								if (Level.Enemys[looper] == 0)
 								{
-									Level.Enemys[looper] = (byte)3;
+									Level.Enemys[looper] = 3;
 								}
 								
                                 Parent.Enemys[looper] = new EnimyClass(Parent,Level.Enemys[looper], Parent.Parent.Content);

@@ -66,7 +66,7 @@ namespace EvsaVex
             if (Rubmle_Large_Overidable)
             {
                 // For example, amount 0.8 with RumbleLevel 5 gives 0.4.
-                Rumble_Large_Amount = (amount * ((float)RumbleLevel / 10));
+                Rumble_Large_Amount = (amount * (RumbleLevel / 10));
                 Rumble_Large_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
@@ -81,7 +81,7 @@ namespace EvsaVex
 
             if (Rubmle_Large_Overidable)
             {
-                Rumble_Large_Amount = (amount * ((float)RumbleLevel / 10));
+                Rumble_Large_Amount = (amount * (RumbleLevel / 10));
                 Rumble_Large_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
@@ -99,7 +99,7 @@ namespace EvsaVex
 
             if (Rubmle_Small_Overidable)
             {
-                Rumble_Small_Amount = (amount * ((float)RumbleLevel / 10));
+                Rumble_Small_Amount = (amount * (RumbleLevel / 10));
                 Rumble_Small_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
@@ -111,7 +111,7 @@ namespace EvsaVex
         {
             if (Rubmle_Small_Overidable)
             {
-                Rumble_Small_Amount = (amount * ((float)RumbleLevel / 10));
+                Rumble_Small_Amount = (amount * (RumbleLevel / 10));
                 Rumble_Small_Time = time;
                 GamePad.SetVibration(Controler, Rumble_Large_Amount, Rumble_Small_Amount);
             }
