@@ -86,7 +86,6 @@ namespace EvsaVex
 
                     {
                         XmlSerializer ser = new XmlSerializer(typeof(Datuma));
-                        Level = new Datuma();
                         Level = (Datuma)ser.Deserialize(stream);
 						int look = 0;
                         for (int counter = 0; counter < Parent._Max_Tile_Hoz; counter++)

@@ -70,7 +70,6 @@ namespace EvsaVex
                     {
                         //Read the data from the file.
                         XmlSerializer serializer = new XmlSerializer(typeof(PlayerDatuma));
-                        Level = new PlayerDatuma();
                         Level = (PlayerDatuma)serializer.Deserialize(stream);
 
                         for (byte i = 0; i < 9; i++)

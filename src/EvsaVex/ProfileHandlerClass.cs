@@ -191,7 +191,6 @@ namespace EvsaVex
                         {
                             TrySignedIn = false;
                             SignInRequest = false;
-                            TrySignedIn = false;
                         }
                        
                         if (this.SignInRequest == true)
