@@ -48,7 +48,7 @@ namespace EvsaVex
         {
             int look;
 
-            for (look = 0; look < 9; look++ )
+            for (look = 0; look < Worlds.Length; look++ )
             {
                 // Stage 1 is the lowest value. A 0 here would name a level file belonging to the
                 // previous world.
@@ -214,7 +214,7 @@ namespace EvsaVex
                 }
 
                 if (Worldscompleted_B >= 8)
-                    sb.Draw(HiddenGirl, new Vector2(0, 00), Color.White);
+                    sb.Draw(HiddenGirl, Vector2.Zero, Color.White);
                
                 // Cells are 150 px apart with the grid origin at (398,144). Cell (1,2) lands at
                 // (548,444).

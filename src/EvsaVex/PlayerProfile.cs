@@ -20,7 +20,7 @@ namespace EvsaVex
             // Nine worlds, matching the nine entries copied from Menu.WorldsCompleted.
             CompleatedLevels = new bool[9];
 
-            for (byte i = 0; i < 9; i++)
+            for (byte i = 0; i < CompleatedLevels.Length; i++)
             {
                 CompleatedLevels[i] = parent.Menu.WorldsCompleted[i];                
             }
@@ -72,7 +72,7 @@ namespace EvsaVex
                         XmlSerializer serializer = new XmlSerializer(typeof(PlayerDatuma));
                         Level = (PlayerDatuma)serializer.Deserialize(stream);
 
-                        for (byte i = 0; i < 9; i++)
+                        for (byte i = 0; i < Parent.Menu.WorldsCompleted.Length; i++)
                         {
                             // Expects a save holding at least nine entries.
                             Parent.Menu.WorldsCompleted[i] = Level.CompleatedLevels[i] ;

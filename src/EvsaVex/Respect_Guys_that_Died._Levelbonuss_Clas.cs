@@ -24,7 +24,7 @@ namespace EvsaVex
         public void Update(float dt)
         {
             // Moves down 2 px per 16.6 ms frame. At dt=33.2 it moves 4 px.
-            Pos = Pos +(new Vector2(0, 02) * dt * (1/16.6f)); 
+            Pos = Pos +(new Vector2(0, 2) * dt * (1/16.6f)); 
             // The player's hit box is 50x90 px, offset by DrawOffset to match screen space. The
             // pickup's box is its texture size.
             if (new Rectangle((int)Pos.X, (int)Pos.Y, Parent.Texture_bonuss[Id].Width, Parent.Texture_bonuss[Id].Height).Intersects(new Rectangle((int)(Parent.PlayerOne._Pos.X +Parent.DrawOffset.X), (int)(Parent.PlayerOne._Pos.Y + Parent.DrawOffset.Y),50,90)))

@@ -85,7 +85,7 @@ namespace EvsaVex
                 Tracks[i] = this.soundBank.GetCue(tracklist[i]);
             }
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < lasttracks.Length; i++)
             {
                 lasttracks[i] = 0;
             }
