@@ -437,13 +437,13 @@ namespace EvsaVex
                 {
                     if (CurrentMenu == "levelselect")
                     {
-                        int lewt = 0;
+                        int worldscompleted = 0;
 
-                        foreach (bool per in WorldsCompleted)
-                            if (per)lewt++;
+                        foreach (bool completed in WorldsCompleted)
+                            if (completed)worldscompleted++;
 
                         // World 5 does nothing until at least 8 worlds are completed.
-                        if (name == "world 5" && lewt < 8)
+                        if (name == "world 5" && worldscompleted < 8)
                         {
 
                         }
